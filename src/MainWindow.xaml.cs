@@ -19,6 +19,7 @@ namespace GFOtoPDF
             ApplicationAccentColorManager.Apply((Color)ColorConverter.ConvertFromString("#ff5821"), ApplicationTheme.Light);
             _viewModel = new MainViewModel();
             DataContext = _viewModel;
+            SaveCustomFolderRadio.IsChecked = !_viewModel.SaveToLocalFolder;
             if (_viewModel.IsInEditMode)
             {
                 // Focus is deferred to Loaded because the text box cannot take focus before the
