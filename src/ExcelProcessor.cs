@@ -218,7 +218,7 @@ namespace GFOtoPDF
 
             if (cell != null)
             {
-                Range foundRow = range.Range[$"A{cell.Row}"];
+                Range foundRow = worksheet.Range[$"A{cell.Row}:Z{cell.Row}"];
                 Range dateCell = foundRow.Find("Дата:", Type.Missing, Excel.XlFindLookIn.xlValues, Excel.XlLookAt.xlPart, Excel.XlSearchOrder.xlByColumns, Excel.XlSearchDirection.xlNext, false, Type.Missing, Type.Missing);
                 Range directorCell = foundRow.Find("Ръководител:", Type.Missing, Excel.XlFindLookIn.xlValues, Excel.XlLookAt.xlPart, Excel.XlSearchOrder.xlByColumns, Excel.XlSearchDirection.xlNext, false, Type.Missing, Type.Missing);
 
@@ -243,7 +243,7 @@ namespace GFOtoPDF
                     directorCell?.ClearContents();
                     foundRow?.Merge();
 
-                    Range remainingCells = range.Range[$"A{newRangeForCell.Row + 1}:Z{range.Rows.Count}"];
+                    Range remainingCells = worksheet.Range[$"A{newRangeForCell.Row + 1}:Z{range.Row + range.Rows.Count - 1}"];
 
                     MoveCellToC(worksheet, remainingCells);
 

@@ -68,6 +68,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         string Name { get; }
         Range UsedRange { get; }
+        Range Range { get; }
         Range Cells { get; }
         PageSetup PageSetup { get; }
         void ExportAsFixedFormat(XlFixedFormatType type, string filename, params object[] options);
@@ -75,7 +76,6 @@ namespace Microsoft.Office.Interop.Excel
 
     public interface Range
     {
-        Range Range { get; }
         Range this[object address] { get; }
         Range this[object row, object column] { get; }
         int Row { get; }
