@@ -207,7 +207,8 @@ namespace GFOtoPDF
    MessageBoxButton.OK,
    MessageBoxImage.Warning);
                     }
-                    if (!SelectFiles())
+                    // The file dialog needs the STA user-interface thread, not this worker thread.
+                    if (!Application.Current.Dispatcher.Invoke(() => SelectFiles()))
                     {
                         return;
                     }
