@@ -258,7 +258,7 @@ namespace GFOtoPDF
 
             // Find returns null when the text is absent. The null chain then gives "" and nothing
             // is changed.
-            if (((string?)foundCell?.Value?.ToString() ?? "").Contains(searchText))
+            if ((foundCell?.Value?.ToString() ?? "").Contains(searchText))
             {
                 // With colOffset 1, the target is the cell just right of the label.
                 Range cellToModify = sheet.Cells[foundCell.Row + rowOffset, foundCell.Column + colOffset];
@@ -275,10 +275,10 @@ namespace GFOtoPDF
             Range foundCell = usedRange.Find(searchText, Type.Missing, Excel.XlFindLookIn.xlValues, Excel.XlLookAt.xlPart, Excel.XlSearchOrder.xlByRows, Excel.XlSearchDirection.xlNext, false, Type.Missing, Type.Missing);
 
             // If found, calculate the target cell with offset
-            if (((string?)foundCell?.Value?.ToString() ?? "").Contains(searchText))
+            if ((foundCell?.Value?.ToString() ?? "").Contains(searchText))
             {
                 Range foundCellWithOffset = sheet.Cells[foundCell.Row + rowOffset, foundCell.Column + colOffset];
-                cellText = (string?)foundCellWithOffset?.Value?.ToString() ?? "";
+                cellText = foundCellWithOffset?.Value?.ToString() ?? "";
             }
 
             // Empty when the label is not found. An empty ID then gives a name like
