@@ -184,10 +184,6 @@ namespace GFOtoPDF
                     }
                 });
             }
-            catch (Exception)
-            {
-                throw; // Re-throw the exception to maintain original error behavior
-            }
             finally
             {
                 // Release the first worksheet (COM object)
@@ -200,15 +196,8 @@ namespace GFOtoPDF
         
         private void ModifySignatureContent(Worksheet worksheet)
         {
-            try
-            {
-                Range usedRange = worksheet.UsedRange;
-                MoveCellToC(worksheet, usedRange);
-            }
-            catch (Exception)
-            {
-                throw; // Re-throw the exception to maintain original error behavior
-            }
+            Range usedRange = worksheet.UsedRange;
+            MoveCellToC(worksheet, usedRange);
         }
 
         // Recursive function to find the "Съставител:" row and merge its signature cells into the first column
