@@ -56,11 +56,11 @@ namespace GFOtoPDF
                 // Read before ModifyFirstTabContent adds prefixes to these cells.
                 string uniqueIdentification = FindAndGetCellText(workbook.Worksheets[1], "Идент. N", 0, 1);
                 uniqueIdentification = SanitizeFileName(uniqueIdentification);
-                string accountingCompany = FindAndGetCellText(workbook.Worksheets[1], "Фирма", 0, 1);
-                accountingCompany = SanitizeFileName(accountingCompany);
+                string company = FindAndGetCellText(workbook.Worksheets[1], "Фирма", 0, 1);
+                company = SanitizeFileName(company);
 
-                string outputPathMicro = Path.Combine(Path.GetFullPath(settings.OutputFolder), $"{accountingCompany}_{uniqueIdentification}_Micro.pdf");
-                string outputPathGFO = Path.Combine(Path.GetFullPath(settings.OutputFolder), $"{accountingCompany}_{uniqueIdentification}_GFO.pdf");
+                string outputPathMicro = Path.Combine(Path.GetFullPath(settings.OutputFolder), $"{company}_{uniqueIdentification}_Micro.pdf");
+                string outputPathGFO = Path.Combine(Path.GetFullPath(settings.OutputFolder), $"{company}_{uniqueIdentification}_GFO.pdf");
 
                 // This must run after the ID and company are read for the file names. Otherwise
                 // the ID in the name would carry the added "ЕИК: " prefix.
@@ -197,11 +197,11 @@ namespace GFOtoPDF
         private void ModifySignatureContent(Worksheet worksheet)
         {
             Range usedRange = worksheet.UsedRange;
-            MoveCellToC(worksheet, usedRange);
+            MergeSignatureRows(worksheet, usedRange);
         }
 
         // Recursive function to find the "Съставител:" row and merge its signature cells into the first column
-        private static void MoveCellToC(Worksheet worksheet, Range range)
+        private static void MergeSignatureRows(Worksheet worksheet, Range range)
         {
             Range cell = range.Find("Съставител:", Type.Missing, Excel.XlFindLookIn.xlValues, Excel.XlLookAt.xlPart, Excel.XlSearchOrder.xlByRows, Excel.XlSearchDirection.xlNext, false, Type.Missing, Type.Missing);
 
@@ -215,13 +215,13 @@ namespace GFOtoPDF
                 {
                     // Yields e.g. "Дата: x; Съставител: y; Ръководител: z;" from the three label
                     // cells.
-                    string dateTemplate = "{0}; {1}; {2};";
+                    string signatureTemplate = "{0}; {1}; {2};";
 
                     string dateCellContent = dateCell?.Value?.ToString() ?? "";
                     string cellContent = cell?.Value?.ToString() ?? "";
                     string directorCellContent = directorCell?.Value?.ToString() ?? "";
 
-                    string date = String.Format(dateTemplate, dateCellContent, cellContent, directorCellContent);
+                    string signatureText = String.Format(signatureTemplate, dateCellContent, cellContent, directorCellContent);
 
                     Range newRangeForCell = worksheet.Cells[dateCell.Row, 1];
 
@@ -234,9 +234,9 @@ namespace GFOtoPDF
 
                     Range remainingCells = worksheet.Range[$"A{newRangeForCell.Row + 1}:Z{range.Row + range.Rows.Count - 1}"];
 
-                    MoveCellToC(worksheet, remainingCells);
+                    MergeSignatureRows(worksheet, remainingCells);
 
-                    newRangeForCell.Value = date;
+                    newRangeForCell.Value = signatureText;
                 }
             }
         }
