@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using WpfFolderBrowserDialog = Ookii.Dialogs.Wpf.VistaFolderBrowserDialog;
 
 namespace GFOtoPDF
 {
